@@ -14,16 +14,13 @@ using MediaPortal.TagReader;
 using MediaPortal.Freedb;
 using MediaPortal.Util;
 using MediaPortal.Music.Database;
-using MediaPortal.Database;
 using MediaPortal.Playlists;
 using MediaPortal.Profile;
 
 using MediaPortal.Configuration;
-using MediaPortal.Ripper;
 using MediaPortal.GUI.Music;
 
 using MediaPortal.Player;
-using MediaPortal.Drawing;
 
 
 using System.Security.Cryptography;
@@ -517,7 +514,7 @@ namespace MPProntoProServer
 
           string playlistdir = string.Empty;
 
-          using (Settings xmlreader = new Settings(Config.GetFile(Config.Dir.Config, "MediaPortal.xml")))
+          using (var xmlreader = new MediaPortal.Profile.Settings(Config.GetFile(Config.Dir.Config, "MediaPortal.xml")))
           {
               //First try and locate using default Playlistfolder
               playlistdir = xmlreader.GetValueAsString("music", "playlists", string.Empty);
@@ -665,7 +662,7 @@ namespace MPProntoProServer
          {
            // This opens "MediaPortal.xml" by bare name, unlike the other readers here, which
            // resolve it through the config directory.
-           using (Settings xmlreader = new Settings("MediaPortal.xml"))
+           using (var xmlreader = new MediaPortal.Profile.Settings("MediaPortal.xml"))
            {
              // Shares are read as numbered pairs, at most 128, and reading stops at the first
              // index whose name or path is empty, so a gap hides all later shares.
@@ -710,7 +707,7 @@ namespace MPProntoProServer
         {
           string playlistdir = string.Empty;
 
-          using (Settings xmlreader = new Settings(Config.GetFile(Config.Dir.Config, "MediaPortal.xml")))
+          using (var xmlreader = new MediaPortal.Profile.Settings(Config.GetFile(Config.Dir.Config, "MediaPortal.xml")))
           {
               //First try and locate using default Playlistfolder
               playlistdir = xmlreader.GetValueAsString("music", "playlists", string.Empty);

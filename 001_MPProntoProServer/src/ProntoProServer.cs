@@ -41,6 +41,10 @@ namespace MPProntoProServer
     private List<RemoteClient> clientlist = new List<RemoteClient>();
     private TimeSpan UpdateInterval = new TimeSpan(0,0,1);
 
+    public ProntoProServer() {
+      SystemEvents.PowerModeChanged += new PowerModeChangedEventHandler(SystemEvents_PowerModeChanged);
+    }
+
     public RemoteClient GetClientUsingSocket(Socket socket) {
       foreach (RemoteClient thisClient in clientlist) {
         if (thisClient._ipaddress_ == ((System.Net.IPEndPoint)socket.RemoteEndPoint).Address.ToString()) {

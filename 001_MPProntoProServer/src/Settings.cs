@@ -20,17 +20,17 @@ namespace MPProntoProServer
       int defaultMessagePort = 6906;
       int defaultDataPort = 6907;
 
-      // A missing file, an absent key or a value that does not parse leaves the defaults; a failed
-      // TryParse resets the out variable to 0.
+      // A missing file, an absent key or a value that does not parse leaves the defaults.
       if (File.Exists(CONFIG_FILE))
       {
         string s = File.ReadAllText(CONFIG_FILE);
         NameValueCollection NVCollection = ParseCollection(s);
-        if (NVCollection["portmessage"] != null)
-          int.TryParse(NVCollection["portmessage"], out defaultMessagePort);
+        int parsed;
+        if (NVCollection["portmessage"] != null && int.TryParse(NVCollection["portmessage"], out parsed))
+          defaultMessagePort = parsed;
                   
-        if (NVCollection["portdata"] != null)
-          int.TryParse(NVCollection["portdata"], out defaultDataPort);
+        if (NVCollection["portdata"] != null && int.TryParse(NVCollection["portdata"], out parsed))
+          defaultDataPort = parsed;
       }
 
       PortMessage = defaultMessagePort;
