@@ -912,7 +912,6 @@ public class XMLSerialization
     try
     {
       using (MemoryStream memoryStream = new MemoryStream(StringToByteArray(encoding, xml)))
-      using (XmlTextWriter xmlTextWriter = new XmlTextWriter(memoryStream, encoding))
       {
         XmlSerializer serializer = new XmlSerializer(typeof(T));
         XmlReaderSettings readerSettings = new XmlReaderSettings();

@@ -199,10 +199,10 @@ namespace MPProntoProServer
     /// </summary>
     public void HistoryDeleteCacheId(int cacheid)
     {
-      for (int i=0; i<20; i++) 
+      for (int i=19; i>=0; i--) 
         {
-          // After a shift the entry moved into slot i is not rechecked, so two adjacent matches
-          // leave the second one.
+          // Walking from the end, the entries shifted into slot i are already checked, so
+          // adjacent matches go too.
           if (_history_[i,0]==cacheid) 
             {
               for (int j=i+1; j<20; j++) 

@@ -144,7 +144,7 @@ namespace MediaPortal.Playlists
     {
       PlayListItem item = new PlayListItem();
       item.Type = PlayListItem.PlayListItemType.Audio;
-      item.FileName = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(playlistFile)), entry.Trim());
+      item.FileName = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(playlistFile)), entry.Trim()));
       item.Description = string.IsNullOrEmpty(description) ? Path.GetFileName(item.FileName) : description;
       item.Duration = Math.Max(duration, 0);
       return item;
