@@ -114,14 +114,14 @@ namespace MPProntoProServer
           e.UserToken = workerSocket;
           e.AcceptSocket = workerSocket;
 
-          // Reception starts before ClientConnected is raised, so data may be handled before the
-          // connect handler runs.
-          workerSocket.ReceiveAsync(e);
-
           if (m_clientConnectedHandler != null)
           {
             m_clientConnectedHandler(workerSocket);
           }
+
+          // Reception starts after ClientConnected is raised, so the connect handler has set up
+          // the client before its data is handled.
+          workerSocket.ReceiveAsync(e);
 
           // Accepting is re-armed only after the new client is set up; an exception above stops
           // any further connections from being accepted.

@@ -607,6 +607,7 @@ namespace WindowsMobile6Client
             this.ALBUMART.Name = "ALBUMART";
             this.ALBUMART.Size = new System.Drawing.Size(135, 135);
             this.ALBUMART.SizeMode = System.Windows.Forms.PictureBoxSizeMode.StretchImage;
+            this.ALBUMART.Click += new System.EventHandler(this.ALBUMART_Click);
             // 
             // LABELALBUM
             // 
@@ -875,6 +876,17 @@ namespace WindowsMobile6Client
         /// </summary>
         private static int _lasttabControlIndex = 0; 
  
+        /// <summary>
+        /// Creates the window of every control, hidden ones too, on this thread, so that the
+        /// updates the socket threads marshal with Invoke run on it.
+        /// </summary>
+        private static void CreateHandles(Control control)
+        {
+            IntPtr handle = control.Handle;
+            foreach (Control child in control.Controls)
+                CreateHandles(child);
+        }
+
         public void ResetLCDTimeOutTimer() 
         { 
         } 
@@ -896,6 +908,7 @@ namespace WindowsMobile6Client
             // Required for Windows Form Designer support
             //
             InitializeComponent();
+            CreateHandles(this);
             // The script functions object is created after InitializeComponent because it is
             // handed this form and works with its controls.
             _pronto = new ProntoScriptFunctions(this);

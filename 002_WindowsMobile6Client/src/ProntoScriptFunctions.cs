@@ -160,12 +160,12 @@ namespace WindowsMobile6Client
         }
 
         /// <summary>
-        /// Returns the input unchanged. File names sent with XMLSendPlayFile are therefore embedded
-        /// in the XML without escaping.
+        /// Escapes the characters that XML reserves (such as &amp; and &lt;), so that file names sent
+        /// with XMLSendPlayFile keep the message well formed.
         /// </summary>
         public string XMLEncode(string xmlstring)
         {
-            return xmlstring;
+            return System.Security.SecurityElement.Escape(xmlstring);
         }
 
         public void XMLSendPingAlive()
@@ -806,6 +806,7 @@ namespace WindowsMobile6Client
                 socket.onIOError += new TCPSocket.IOErrorHandler(this.onIOError);
                 socket.onError += new TCPSocket.ErrorHandler(this.onError);
                 socket.onClose += new TCPSocket.CloseHandler(this.onClose);
+                socket.onTimeOut += new TCPSocket.TimeOutHandler(this.onTimeOut);
                 // The last argument is 3000, the same value Start uses.
                 socket.connect(Settings._MediaPortalIP_, Settings._MessagePort_, 3000);
             }
@@ -824,6 +825,7 @@ namespace WindowsMobile6Client
             socket.onIOError += new TCPSocket.IOErrorHandler(this.onIOError);
             socket.onError += new TCPSocket.ErrorHandler(this.onError);
             socket.onClose += new TCPSocket.CloseHandler(this.onClose);
+            socket.onTimeOut += new TCPSocket.TimeOutHandler(this.onTimeOut);
 
             try
             {

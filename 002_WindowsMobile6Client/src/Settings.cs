@@ -59,10 +59,10 @@ namespace WindowsMobile6Client {
 
     private static string SettingsPath { 
       get {
-        // CodeBase gives the directory of the executable, so the settings file sits next to the
+        // Location gives the path of the executable, so the settings file sits next to the
         // program rather than in the working directory.
-        string sFilePath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
-        sFilePath += "\\" + CONFIG_FILE;
+        string sFilePath = System.IO.Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
+        sFilePath += "/" + CONFIG_FILE;
         return sFilePath;
       } 
     }

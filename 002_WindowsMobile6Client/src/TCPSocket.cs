@@ -23,18 +23,26 @@ namespace WindowsMobile6Client
         public delegate void IOErrorHandler(SocketException se);
         public delegate void ErrorHandler(SocketException se);
         public delegate void CloseHandler();
+        public delegate void TimeOutHandler();
 
         public event ClientConnectedHandler onConnect;
         public event DataRecievedHandler onData;
         public event IOErrorHandler onIOError;
         public event ErrorHandler onError;
         public event CloseHandler onClose;
+        public event TimeOutHandler onTimeOut;
         public AsyncCallback _ondataCallBack;
         /// <summary>
         /// Static, so every TCPSocket instance shares one connection and a later connect replaces
         /// the earlier socket.
         /// </summary>
         private static Socket _mainSocket ;
+        /// <summary>
+        /// Set once by whichever comes first, the connect's completion or its timeout; the other
+        /// then does nothing.
+        /// </summary>
+        private int _connectSettled;
+        private System.Threading.Timer _connectTimer;
 
         public void connect(string ipaddress, int port, int timeout)
         {
@@ -50,6 +58,17 @@ namespace WindowsMobile6Client
                 IPEndPoint ipEndPoint = new IPEndPoint(IPAddress.Parse(ipaddress), port);
                 //Attempt connection to server
                 _mainSocket.BeginConnect(ipEndPoint, new AsyncCallback(ConnectCallback), _mainSocket);
+                // A connect that has not completed within the timeout is abandoned and raises onTimeOut.
+                Socket pending = _mainSocket;
+                _connectTimer = new System.Threading.Timer(delegate
+                {
+                    if (System.Threading.Interlocked.Exchange(ref _connectSettled, 1) == 0)
+                    {
+                        pending.Close();
+                        if (onTimeOut != null)
+                            onTimeOut();
+                    }
+                }, null, timeout, System.Threading.Timeout.Infinite);
             }
             catch (SocketException se)
             {   
@@ -64,6 +83,8 @@ namespace WindowsMobile6Client
         /// </summary>
         private void ConnectCallback(IAsyncResult iar)
         {
+            if (System.Threading.Interlocked.Exchange(ref _connectSettled, 1) == 1)
+                return; // abandoned by the timeout
             try
             {
                 //Retrieve the socket from asynchronous state object
