@@ -181,10 +181,15 @@ namespace MPProntoProServer
         byte[] byData = System.Text.Encoding.ASCII.GetBytes(msg);                    
         if ( workerSocket != null && workerSocket.Connected )
         {  
-          SendMsgToClientHandler SendMessageDelegate = new SendMsgToClientHandler(workerSocket.Send);
-          // The send runs on a thread pool thread and its result is never collected, so send
-          // errors go unseen here.
-          IAsyncResult AsyncJob = SendMessageDelegate.BeginInvoke(byData, null, null);                              
+          // The send runs on the calling thread, so a client gets its messages in the order they
+          // are sent (a status of stop, then play, say); send errors go unseen here.
+          try
+          {
+            workerSocket.Send(byData);
+          }
+          catch (Exception)
+          {
+          }
         }
         else
         {

@@ -253,9 +253,9 @@ namespace MPProntoProServer
       MPPPXML incomingXMLData;
       RemoteClient remoteClient;
 
-      remoteClient = GetClientUsingSocket(socket);
-
       try {
+        // inside the try: a socket that has failed a send may have lost its remote end point
+        remoteClient = GetClientUsingSocket(socket);
         incomingXMLData = XMLSerialization.DeserializeObject<MPPPXML>(Encoding.UTF8, data);
 
         switch (incomingXMLData.Id) {
@@ -525,11 +525,13 @@ namespace MPProntoProServer
       // cover art
       newArtFilename = GetCoverArtFilename(filename);
 
-      // only change the file image in client if there is a new cover art
-      if (newArtFilename != global_CurrentCoverArtFileName)
-        serverXML.SendMsgToAllClients(ProntoXMLMessage.UpdateCoverArt(newArtFilename));
-
+      // the new name is stored before the clients hear of it, as they ask for the art at once
+      string previousArtFilename = global_CurrentCoverArtFileName;
       global_CurrentCoverArtFileName = newArtFilename;
+
+      // only change the file image in client if there is a new cover art
+      if (newArtFilename != previousArtFilename)
+        serverXML.SendMsgToAllClients(ProntoXMLMessage.UpdateCoverArt(newArtFilename));
 
       foreach (RemoteClient thisClient in clientlist) {
         if (thisClient._listboxmode_ == ProntoListBoxMode.PlayingNow) {
