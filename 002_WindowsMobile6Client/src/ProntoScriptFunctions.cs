@@ -26,6 +26,7 @@ namespace WindowsMobile6Client
         private TCPSocket socket;
         private TCPSocket ListBoxsocket;
         private static bool allowreconnect = true;
+        private string partialMessage = "";
        
         // Properties.
         public ListBoxSystem Listbox;
@@ -314,6 +315,7 @@ namespace WindowsMobile6Client
         /// </summary>
         public void onConnect(Socket socket)
         {
+            partialMessage = "";
             WaitStop();
             XMLSendClientConfig( Settings._EntriesAtOne_, Settings._CacheBuffers_);
         }
@@ -340,7 +342,8 @@ namespace WindowsMobile6Client
 
         /// <summary>
         /// A single receive can contain several messages, or only part of one. The regex pulls out
-        /// each complete MPPPXML element, and any partial trailing text is dropped.
+        /// each complete MPPPXML element; partial trailing text is kept and joined to the next
+        /// receive, which brings the rest of that message.
         /// </summary>
         public void onData(string _data, Socket socket)
         {
@@ -348,8 +351,13 @@ namespace WindowsMobile6Client
             string REGEX_PATTERN = "\\s*?<\\s*?MPPPXML\\s*?>.*?[^<]*<\\/[^>]*?MPPPXML.*?>";
             string DerivedData;
             MPProntoXML XMLResponseScript;
+
+            _data = partialMessage + _data;
+            MatchCollection messages = Regex.Matches(_data, REGEX_PATTERN);
+            Match last = messages.Count > 0 ? messages[messages.Count - 1] : null;
+            partialMessage = last == null ? _data : _data.Substring(last.Index + last.Length);
           
-            foreach (Match Message in Regex.Matches(_data, REGEX_PATTERN))
+            foreach (Match Message in messages)
             {
                 // Analyze Message
                 DerivedData = Message.ToString();

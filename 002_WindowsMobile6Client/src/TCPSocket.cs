@@ -98,6 +98,8 @@ namespace WindowsMobile6Client
             }
             catch (SocketException se)
             {
+                // The failed socket is closed here, or every retry would keep one open.
+                ((Socket)iar.AsyncState).Close();
                 if (onIOError != null)
                     onIOError(se);
             }
