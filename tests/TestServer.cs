@@ -45,7 +45,8 @@ namespace MPProntoPro.Tests
         Track(silence, RockFirst, "First Song", "Rocker", "Rock & Roll", "Rock", 1);
         Track(silence, RockSecond, "Second Song", "Rocker", "Rock & Roll", "Rock", 2);
         Track(silence, JazzBlue, "Blue", "Jazzer", "Jazz Album", "Jazz", 1);
-        File.WriteAllBytes(Path.Combine(Music, "Rock", "folder.jpg"), new byte[] { 0xFF, 0xD8, 1, 2, 3, 0xFF, 0xD9 });
+        using (System.Drawing.Bitmap cover = new System.Drawing.Bitmap(20, 20))
+          cover.Save(Path.Combine(Music, "Rock", "folder.jpg"), System.Drawing.Imaging.ImageFormat.Jpeg);
         File.WriteAllText(Path.Combine(Playlists, "mix.m3u"), "#EXTM3U\n../music/Jazz/01 Blue.mp3\n../music/Rock/02 Second.mp3\n");
         File.WriteAllText(Path.Combine(Folder, "MediaPortal.xml"),
           "<profile><section name=\"music\">" +
@@ -75,7 +76,7 @@ namespace MPProntoPro.Tests
       }
     }
 
-    private static int FreePort()
+    public static int FreePort()
     {
       TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
       listener.Start();
