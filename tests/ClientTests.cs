@@ -1,12 +1,11 @@
 using System;
 using System.Diagnostics;
-using System.Linq;
-using System.Threading;
-using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using System.Windows.Forms;
 using WindowsMobile6Client;
 using Xunit;
@@ -47,6 +46,12 @@ namespace MPProntoPro.Tests
       client.WaitFor(() => client.Form.LISTBOX.Items.Contains(track), track);
       client.Pick(track);
       client.WaitFor(() => client.Form.LABELTITLE.Text == title && client.Form.PLAYERSTATUS.Text == "PLAYING", title + " playing");
+    }
+
+    private void Stop()
+    {
+      client.Click("pictureBoxSTOP");
+      client.WaitFor(() => client.Form.PLAYERSTATUS.Text == "STOPPED", "stopped");
     }
 
     private int ElapsedSeconds()
@@ -108,8 +113,7 @@ namespace MPProntoPro.Tests
       int plays = client.HostLines("play file");
       client.Click("buttonSelect");
       client.WaitFor(() => client.HostLines("play file") > plays, "Select to play the picked entry", false);
-      client.Click("pictureBoxSTOP");
-      client.WaitFor(() => client.Form.PLAYERSTATUS.Text == "STOPPED", "stopped");
+      Stop();
     }
 
     [Fact]
@@ -132,8 +136,7 @@ namespace MPProntoPro.Tests
       Thread.Sleep(300); // the server takes one message a read
       client.Menu("menuItemVolumeDown");
       client.WaitFor(() => client.HostLog.Contains("'vol+' done") && client.HostLog.Contains("'vol-' done"), "volume", false);
-      client.Click("pictureBoxSTOP");
-      client.WaitFor(() => client.Form.PLAYERSTATUS.Text == "STOPPED", "stopped");
+      Stop();
     }
 
     [Fact]
@@ -146,8 +149,7 @@ namespace MPProntoPro.Tests
       client.WaitFor(() => client.Form.ALBUMART.Image.Size == new Size(20, 20), "the downloaded cover");
       Assert.Equal(new[] { "Rocker", "Rock & Roll", "0:20" }, client.Ui(() => new[] { client.Form.LABELARTIST.Text, client.Form.LABELALBUM.Text, client.Form.LABELDURATION.Text }));
       client.WaitFor(() => ElapsedSeconds() >= 2 && client.Form.PROGRESBAR.Value >= 10, "elapsed time and progress");
-      client.Click("pictureBoxSTOP");
-      client.WaitFor(() => client.Form.PLAYERSTATUS.Text == "STOPPED", "stopped");
+      Stop();
     }
 
     [Fact]

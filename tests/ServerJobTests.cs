@@ -29,6 +29,12 @@ namespace MPProntoPro.Tests
       remote.Expect(101, "PLAYERSTATUS_PLAY");
     }
 
+    private static void Stop(Remote remote)
+    {
+      remote.Send(Msg(0, "<data>stop</data>"));
+      remote.Expect(101, "PLAYERSTATUS_STOP");
+    }
+
     [Fact]
     public void GreetingOnConnectSendsStateAndListThenCacheHitOnReconnect()
     {
@@ -107,8 +113,7 @@ namespace MPProntoPro.Tests
         remote.Expect(101, "PLAYERSTATUS_PLAY");
         Select(remote, 7);
         Assert.Equal(new[] { "01. First Song - Rocker", "02. Second Song - Rocker" }, remote.Chunk());
-        remote.Send(Msg(0, "<data>stop</data>"));
-        remote.Expect(101, "PLAYERSTATUS_STOP");
+        Stop(remote);
       }
     }
 
@@ -120,8 +125,7 @@ namespace MPProntoPro.Tests
         PlayFromAlbum(remote, TestServer.RockFirst);
         remote.Expect(100, "<data>0:01</data>");
         Assert.Equal(File.ReadAllBytes(Path.Combine(TestServer.Music, "Rock", "folder.jpg")), remote.Data("albumart"));
-        remote.Send(Msg(0, "<data>stop</data>"));
-        remote.Expect(101, "PLAYERSTATUS_STOP");
+        Stop(remote);
       }
     }
 
@@ -137,7 +141,7 @@ namespace MPProntoPro.Tests
         watcher.Expect(102, "<title>Second Song</title>");
         Assert.Contains("<listsize>2</listsize>", watcher.ExpectList());
         Assert.Equal(new[] { "01. First Song - Rocker", "02. Second Song - Rocker" }, watcher.Chunk());
-        Assert.Contains("<data>0:01</data>", remote.Expect(100, "<data>0:01</data>", 3));
+        remote.Expect(100, "<data>0:01</data>", 3);
 
         remote.Send(Msg(0, "<data>prev</data>"));
         remote.Expect(102, "<title>First Song</title>");
@@ -150,8 +154,7 @@ namespace MPProntoPro.Tests
         remote.ExpectList();
         remote.Send(Msg(1, "<data>" + Path.Combine(TestServer.Playlists, "mix.m3u") + "</data>"));
         remote.Expect(102, "<title>Blue</title>");
-        remote.Send(Msg(0, "<data>stop</data>"));
-        remote.Expect(101, "PLAYERSTATUS_STOP");
+        Stop(remote);
       }
     }
 
@@ -166,8 +169,7 @@ namespace MPProntoPro.Tests
         Assert.True(remote.Quiet(100, 1.5));
         remote.Send(Msg(0, "<data>pause</data>"));
         remote.Expect(101, "PLAYERSTATUS_PLAY", 3);
-        remote.Send(Msg(0, "<data>stop</data>"));
-        remote.Expect(101, "PLAYERSTATUS_STOP");
+        Stop(remote);
       }
     }
 
