@@ -41,7 +41,7 @@ namespace MPProntoPro.Tests
 
     public void StartHost()
     {
-      ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "MediaPortalHost.exe") + "\" \"" + Path.Combine(Bin, "MPProntoProServer.dll") + "\"");
+      ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, "HostStart.exe") + "\" \"" + Path.Combine(Bin, "MPProntoProServer.dll") + "\"");
       start.WorkingDirectory = HostFolder;
       start.UseShellExecute = false;
       start.RedirectStandardInput = true;

@@ -1,5 +1,5 @@
 /* Stand-in for the OS's Powrprof.dll, which this OS lacks: SetSuspendState logs the request and
-   answers success. Built by stubs/MediaPortal/MediaPortal.csproj as libPowrprof.so. */
+   answers success. Built by stubs/HostApi/HostApi.csproj as libPowrprof.so. */
 #include <stdio.h>
 
 int SetSuspendState(int hibernate, int forceCritical, int disableWakeEvent)

@@ -1,8 +1,8 @@
 // Stand-in for the start of the media-centre host program: it does the host's part and no more.
-//   MediaPortalHost.exe <plug-in.dll>          creates each IPlugin class of the plug-in, calls
-//                                              Start(), runs until Enter, then calls Stop()
-//   MediaPortalHost.exe <plug-in.dll> --setup  creates the ISetupForm class and calls ShowPlugin(),
-//                                              as the host's configuration program does
+//   HostStart.exe <plug-in.dll>          creates each IPlugin class of the plug-in, calls
+//                                        Start(), runs until Enter, then calls Stop()
+//   HostStart.exe <plug-in.dll> --setup  creates the ISetupForm class and calls ShowPlugin(),
+//                                        as the host's configuration program does
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +10,7 @@ using System.Reflection;
 using System.Threading;
 using MediaPortal.GUI.Library;
 
-namespace MediaPortalHost
+namespace HostStart
 {
   static class Program
   {
@@ -18,7 +18,7 @@ namespace MediaPortalHost
     {
       if (args.Length < 1)
       {
-        Console.Error.WriteLine("usage: MediaPortalHost.exe <plug-in.dll> [--setup]");
+        Console.Error.WriteLine("usage: HostStart.exe <plug-in.dll> [--setup]");
         return 2;
       }
       Type[] types = Assembly.LoadFrom(args[0]).GetTypes().Where(t => t.IsClass && !t.IsAbstract).ToArray();
