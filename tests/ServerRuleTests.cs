@@ -18,7 +18,7 @@ namespace MPProntoPro.Tests
 
     private static RemoteClient ClientWith(params string[] captions)
     {
-      RemoteClient client = new RemoteClient("10.0.0.1");
+      RemoteClient client = new RemoteClient("127.0.0.1");
       foreach (string caption in captions)
         client._listbox_.AddItem(caption, "/music/" + caption);
       return client;

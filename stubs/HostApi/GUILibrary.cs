@@ -14,7 +14,6 @@ namespace MediaPortal.GUI.Library
   /// <summary>A plug-in that the host's configuration program lists and sets up.</summary>
   public interface ISetupForm
   {
-    string PluginName();
     void ShowPlugin();
   }
 
@@ -24,12 +23,7 @@ namespace MediaPortal.GUI.Library
   {
     public PluginIconsAttribute(string activatedResourceName, string deactivatedResourceName)
     {
-      ActivatedResourceName = activatedResourceName;
-      DeactivatedResourceName = deactivatedResourceName;
     }
-
-    public string ActivatedResourceName { get; private set; }
-    public string DeactivatedResourceName { get; private set; }
   }
 
   /// <summary>Writes each line with its time and level to the console.</summary>
