@@ -139,32 +139,34 @@ namespace MPProntoPro.Tests
     /// <summary>Waits for the list message: 106 (send it anew) or 108 (take it from the cache).</summary>
     public string ExpectList()
     {
-      string found = Find(0, "", 5);
-      Assert.True(found != null, "no list message; got: " + string.Join(" ", received));
-      return found;
+      return Expect(m => m.Contains("<id>106</id>") || m.Contains("<id>108</id>"), "list message", 5);
     }
 
     /// <summary>Waits for a message with the given id (and text in it) since the last send.</summary>
     public string Expect(int id, string containing = "", int seconds = 5)
     {
-      string found = Find(id, containing, seconds);
-      Assert.True(found != null, "no message " + id + " with '" + containing + "'; got: " + string.Join(" ", received));
-      return found;
+      return Expect(m => m.Contains("<id>" + id + "</id>") && m.Contains(containing), "message " + id + " with '" + containing + "'", seconds);
     }
 
     /// <summary>True when no message with the given id came within the time.</summary>
     public bool Quiet(int id, double seconds)
     {
-      return Find(id, "", seconds) == null;
+      return Find(m => m.Contains("<id>" + id + "</id>"), seconds) == null;
     }
 
-    private string Find(int id, string containing, double seconds)
+    private string Expect(Predicate<string> match, string what, int seconds)
+    {
+      string found = Find(match, seconds);
+      Assert.True(found != null, "no " + what + "; got: " + string.Join(" ", received));
+      return found;
+    }
+
+    private string Find(Predicate<string> match, double seconds)
     {
       Stopwatch watch = Stopwatch.StartNew();
       while (true)
       {
-        int index = id == 0 ? received.FindIndex(m => m.Contains("<id>106</id>") || m.Contains("<id>108</id>"))
-          : received.FindIndex(m => m.Contains("<id>" + id + "</id>") && m.Contains(containing));
+        int index = received.FindIndex(match);
         if (index >= 0)
         {
           string message = received[index];
