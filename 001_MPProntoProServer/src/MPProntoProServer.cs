@@ -39,7 +39,6 @@ namespace MPProntoProServer
 
       public delegate void DataRecievedHandler(string data, Socket socket);
       public delegate void ClientConnectedHandler(Socket socket);
-      private delegate int SendMsgToClientHandler(byte[] data);
 
       private DataRecievedHandler DataReceivedHandler;
       private ClientConnectedHandler m_clientConnectedHandler;
