@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using MPProntoProServer;
 using Xunit;
 
 namespace MPProntoPro.Tests
@@ -207,6 +210,47 @@ namespace MPProntoPro.Tests
         remote.Expect(102);
         Assert.True(!TestServer.Log.ToString().Contains("unmanaged EXCEPTION"), TestServer.Log.ToString());
       }
+    }
+
+    /// <summary>
+    /// Opens the setup dialog as the host's configuration program does, and once it shows, types
+    /// two ports and answers with the given button. Returns the ports shown and the file after.
+    /// </summary>
+    private static string AnswerSetup(string portMessage, string portData, Func<Form, IButtonControl> button)
+    {
+      string shown = null;
+      Timer timer = new Timer { Interval = 100 };
+      timer.Tick += (s, e) =>
+      {
+        foreach (MPProntoProServerSetup setup in Application.OpenForms.OfType<MPProntoProServerSetup>().ToList())
+        {
+          timer.Stop();
+          shown = setup.textBoxPortMessage.Text + ";" + setup.textBoxPortData.Text;
+          setup.textBoxPortMessage.Text = portMessage;
+          setup.textBoxPortData.Text = portData;
+          button(setup).PerformClick();
+          setup.Close();
+        }
+      };
+      timer.Start();
+      new ProntoProServer().ShowPlugin();
+      timer.Dispose();
+      return shown + " -> " + File.ReadAllText("MPProntoProServer.config");
+    }
+
+    private static void UseSetupDialog()
+    {
+      Application.SetUnhandledExceptionMode(UnhandledExceptionMode.ThrowException);
+      AppDomain.CurrentDomain.SetData("result", new[] {
+        AnswerSetup("7006", "7007", f => f.AcceptButton), AnswerSetup("7008", "7009", f => f.CancelButton) });
+    }
+
+    [Fact]
+    public void SetupDialogShowsTheStoredPortsAndStoresTypedOnesOnOkNotOnCancel()
+    {
+      TestServer.EnsureStarted();
+      Assert.Equal(new[] { "6001;6002 -> portmessage=7006;portdata=7007", "7006;7007 -> portmessage=7006;portdata=7007" },
+        (string[])ServerRuleTests.FreshStart("setup", "portmessage=6001;portdata=6002", UseSetupDialog));
     }
   }
 }

@@ -112,20 +112,20 @@ namespace MPProntoPro.Tests
       Assert.Equal(new[] { TestServer.JazzBlue, TestServer.RockSecond }, playlist.Select(i => i.FileName));
     }
 
-    /// <summary>Reads the plug-in's settings as a fresh start does, in its own application domain.</summary>
-    private static int[] PortsReadFrom(string fileContent)
+    /// <summary>Runs a job as a fresh start of the host does: in a working folder and an application domain of its own.</summary>
+    internal static object FreshStart(string name, string fileContent, CrossAppDomainDelegate job)
     {
-      string folder = Path.Combine(TestServer.Folder, "settings-" + Guid.NewGuid().ToString("N"));
+      string folder = Path.Combine(TestServer.Folder, name + "-" + Guid.NewGuid().ToString("N"));
       Directory.CreateDirectory(folder);
       if (fileContent != null)
         File.WriteAllText(Path.Combine(folder, "MPProntoProServer.config"), fileContent);
       string before = Environment.CurrentDirectory;
-      AppDomain domain = AppDomain.CreateDomain("settings", null, AppDomain.CurrentDomain.SetupInformation);
+      AppDomain domain = AppDomain.CreateDomain(name, null, AppDomain.CurrentDomain.SetupInformation);
       try
       {
         Environment.CurrentDirectory = folder;
-        domain.DoCallBack(ReadPorts);
-        return (int[])domain.GetData("ports");
+        domain.DoCallBack(job);
+        return domain.GetData("result");
       }
       finally
       {
@@ -134,9 +134,14 @@ namespace MPProntoPro.Tests
       }
     }
 
+    private static int[] PortsReadFrom(string fileContent)
+    {
+      return (int[])FreshStart("settings", fileContent, ReadPorts);
+    }
+
     private static void ReadPorts()
     {
-      AppDomain.CurrentDomain.SetData("ports", new[] { Settings.PortMessage, Settings.PortData });
+      AppDomain.CurrentDomain.SetData("result", new[] { Settings.PortMessage, Settings.PortData });
       Settings.PortMessage = 7001;
       Settings.PortData = 7002;
       Settings.Save();
