@@ -68,9 +68,9 @@ namespace MPProntoProServer
       foreach (ListBoxItem item in _cache)
         {
           // The checksum covers captions only, in order, so lists differing only in filenames hash
-          // the same. The byte count written is the caption's character count, so captions with
-          // multi-byte characters are truncated.
-          stream.Write(Encoding.Default.GetBytes(item._caption_),0,item._caption_.Length);    
+          // the same.
+          byte[] caption = Encoding.Default.GetBytes(item._caption_);
+          stream.Write(caption,0,caption.Length);    
         }
       stream.Seek(0,SeekOrigin.Begin);
 

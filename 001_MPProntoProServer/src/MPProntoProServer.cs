@@ -119,11 +119,13 @@ namespace MPProntoProServer
           }
 
           // Reception starts after ClientConnected is raised, so the connect handler has set up
-          // the client before its data is handled.
-          workerSocket.ReceiveAsync(e);
+          // the client before its data is handled. A receive that completes at once (data already
+          // waiting) raises no Completed event, so it is handled here.
+          if (!workerSocket.ReceiveAsync(e))
+            OnSocketReceive(workerSocket, e);
 
-          // Accepting is re-armed only after the new client is set up; an exception above stops
-          // any further connections from being accepted.
+          // Accepting is re-armed only after the new client is set up; after a socket error (a
+          // client gone before it was set up) it is re-armed below, after Stop it is not.
           m_mainSocket.BeginAccept(new AsyncCallback(OnClientConnect), null);  
         }
         catch(ObjectDisposedException)
@@ -133,6 +135,7 @@ namespace MPProntoProServer
         catch(SocketException se )
         {
           Log.Debug("MPProntoPro:[MPProntoProServer-OnClientConnect]: unmanaged EXCEPTION!!, {0} ", se.Message);
+          m_mainSocket.BeginAccept(new AsyncCallback(OnClientConnect), null);
         }
       }
 
@@ -155,12 +158,14 @@ namespace MPProntoProServer
           {
               // The same event args and buffer are reused for the next receive, so the handler
               // must finish with the string before this call, which it does since the string is a
-              // copy.
-              e.AcceptSocket.ReceiveAsync(e);
+              // copy. A receive that completes at once raises no Completed event, so it is handled
+              // here.
+              if (!e.AcceptSocket.ReceiveAsync(e))
+                OnSocketReceive(sender, e);
           }
-          catch // can happen in some cases that connection is lost at the same time we call ReceiveAsyn so we avoid a problem like this
+          catch // can happen in some cases that connection is lost at the same time we call ReceiveAsyn, so this client is closed
           {
-
+              CloseSocket(e.UserToken as Socket);
           }
         }
         else
@@ -223,22 +228,32 @@ namespace MPProntoProServer
       public void SendMsgToAllClients(byte[] data)
       {        
         Socket workerSocket;           
-        // Uses a synchronous send per client, so a slow client delays the rest.
-        for (int i = 0 ; i < m_workerSocketList.Count; i++)
+        // Uses a synchronous send per client, so a slow client delays the rest; a failed send is
+        // skipped. A copy of the list is walked, as a receive on another thread may remove a client.
+        object[] workerSockets = m_workerSocketList.ToArray();
+        for (int i = 0 ; i < workerSockets.Length; i++)
         {
-          workerSocket = (Socket)m_workerSocketList[i];
+          workerSocket = (Socket)workerSockets[i];
           if (workerSocket != null && workerSocket.Connected)
           {
-            workerSocket.Send(data);
+            try
+            {
+              workerSocket.Send(data);
+            }
+            catch (Exception)
+            {
+            }
           }
         }
       }
 
       public void SendMsgToAllClients(string msg)
       {        
-        for (int i = 0 ; i < m_workerSocketList.Count; i++)
+        // A copy of the list is walked, as a disconnected client is removed from it on the way.
+        object[] workerSockets = m_workerSocketList.ToArray();
+        for (int i = 0 ; i < workerSockets.Length; i++)
         {
-          SendMsgToOneClient(msg , (Socket)m_workerSocketList[i]);                             
+          SendMsgToOneClient(msg , (Socket)workerSockets[i]);                             
         }
       }
 
@@ -250,10 +265,12 @@ namespace MPProntoProServer
         }
         
         Socket workerSocket;
-        // Sockets are closed but left in the list.
-        for (int i = 0 ; i < m_workerSocketList.Count; i++)
+        // Sockets are closed but left in the list; a closed one's receive may remove it meanwhile
+        // on another thread, so a copy of the list is walked.
+        object[] workerSockets = m_workerSocketList.ToArray();
+        for (int i = 0 ; i < workerSockets.Length; i++)
         {
-          workerSocket = (Socket)m_workerSocketList[i];
+          workerSocket = (Socket)workerSockets[i];
           if (workerSocket != null && workerSocket.Connected)
           {                    
             workerSocket.Close();
