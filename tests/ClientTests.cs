@@ -149,6 +149,19 @@ namespace MPProntoPro.Tests
       client.WaitFor(() => client.Form.ALBUMART.Image.Size == new Size(20, 20), "the downloaded cover");
       Assert.Equal(new[] { "Rocker", "Rock & Roll", "0:20" }, client.Ui(() => new[] { client.Form.LABELARTIST.Text, client.Form.LABELALBUM.Text, client.Form.LABELDURATION.Text }));
       client.WaitFor(() => ElapsedSeconds() >= 2 && client.Form.PROGRESBAR.Value >= 10, "elapsed time and progress");
+
+      // Bytes that are no image leave the cover as it is and take the please-wait note away.
+      using (Socket data = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+      {
+        data.Bind(new IPEndPoint(IPAddress.Loopback, 0));
+        data.Listen(1);
+        ThreadPool.QueueUserWorkItem(_ => { using (Socket peer = data.Accept()) { peer.Receive(new byte[8]); peer.Send(new byte[] { 1, 2, 3 }); } });
+        WindowsMobile6Client.Settings._DataPort_ = ((IPEndPoint)data.LocalEndPoint).Port;
+        try { ((ProntoScriptFunctions)client.Field("_pronto")).GetCoverArt(); }
+        finally { WindowsMobile6Client.Settings._DataPort_ = client.DataPort; }
+      }
+      Assert.Equal(new Size(20, 20), client.Ui(() => client.Form.ALBUMART.Image.Size));
+      Assert.False(client.Ui(() => client.Form.DIALOGPLEASEWAIT.Visible));
       Stop();
     }
 
@@ -163,6 +176,8 @@ namespace MPProntoPro.Tests
       Assert.Equal("2", client.Text("Settings_EntriesAtOnce"));
 
       client.Ui(() => client.Find("Settings_EntriesAtOnce").Text = "3");
+      client.Ui(() => client.Find("Settings_MessagePort").Text = "");
+      client.Ui(() => client.Find("Settings_DataPort").Text = "x");
       client.Click("buttonSaveSettings");
       Assert.Equal(saved.Replace("|2|", "|3|"), File.ReadAllText(config));
       client.Click("buttonDefaultSettings");

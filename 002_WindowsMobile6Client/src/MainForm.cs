@@ -1055,17 +1055,18 @@ namespace WindowsMobile6Client
        private void buttonSaveSettings_Click(object sender, System.EventArgs e)
         {
         ResetLCDTimeOutTimer();
+        int value;
         Settings._MediaPortalIP_ = Settings_IPAddress.Text;
-        // Convert.ToInt32 throws on empty or non-numeric text and on values outside the int range;
-        // a failure here leaves the earlier fields already assigned and Settings.Save not called.
-        Settings._MessagePort_ = System.Convert.ToInt32(Settings_MessagePort.Text);
-        Settings._DataPort_ = System.Convert.ToInt32(Settings_DataPort.Text);
-        Settings._EntriesAtOne_ = System.Convert.ToInt32(Settings_EntriesAtOnce.Text);
+        // Empty or non-numeric text, or a value outside the int range, keeps that setting's
+        // current value; the other settings are still taken and saved.
+        Settings._MessagePort_ = int.TryParse(Settings_MessagePort.Text, out value) ? value : Settings._MessagePort_;
+        Settings._DataPort_ = int.TryParse(Settings_DataPort.Text, out value) ? value : Settings._DataPort_;
+        Settings._EntriesAtOne_ = int.TryParse(Settings_EntriesAtOnce.Text, out value) ? value : Settings._EntriesAtOne_;
         // The Setup label gives 20 as the maximum for this value, but nothing here enforces it.
-        Settings._CacheBuffers_ = System.Convert.ToInt32(Settings_CacheBuffers.Text);
+        Settings._CacheBuffers_ = int.TryParse(Settings_CacheBuffers.Text, out value) ? value : Settings._CacheBuffers_;
         // The display timeout box is hidden, so its text comes only from Settings or from the
         // Defaults button.
-        Settings._DisplayTimeOut_ = System.Convert.ToInt32(Settings_DisplayTimeout.Text);
+        Settings._DisplayTimeOut_ = int.TryParse(Settings_DisplayTimeout.Text, out value) ? value : Settings._DisplayTimeOut_;
         Settings._DownloadAlbumArt_ = Settings_DownloadAbumArt.Checked;
         Settings.Save();
          }

@@ -641,6 +641,7 @@ namespace WindowsMobile6Client
             }
             catch (SocketException)
             {
+                senderSocket.Close();
                 HideDialogPleaseWait();
                 MessageBox.Show("ListboxGet", "Error connecting");
                 return;
@@ -720,6 +721,7 @@ namespace WindowsMobile6Client
             }
             catch (SocketException)
             {
+                senderSocket.Close();
                 HideDialogPleaseWait();
                 Console.WriteLine("Unable to connect to server.");
                 return;
@@ -753,10 +755,17 @@ namespace WindowsMobile6Client
                 senderSocket.Shutdown(SocketShutdown.Both);
                 senderSocket.Close();
 
-                // show cover art
+                // show cover art; bytes that are no image leave the cover as it is
                 MyMemoryStream.Seek(0, System.IO.SeekOrigin.Begin);
-                Image imageTaken = new Bitmap(MyMemoryStream);
-                UpdateAlbumArt(imageTaken); 
+                try
+                {
+                    Image imageTaken = Image.FromStream(MyMemoryStream);
+                    UpdateAlbumArt(imageTaken); 
+                }
+                catch (ArgumentException)
+                {
+                    MyMemoryStream.Dispose();
+                }
             }
 
             HideDialogPleaseWait();
