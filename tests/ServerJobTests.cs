@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using MPProntoProServer;
 using Xunit;
@@ -42,6 +43,9 @@ namespace MPProntoPro.Tests
     public void GreetingOnConnectSendsStateAndListThenCacheHitOnReconnect()
     {
       Remote first = new Remote();
+      // A remote that resets its connection before the server gets to it leaves the server accepting.
+      using (TcpClient gone = new TcpClient("127.0.0.1", TestServer.MessagePort))
+        gone.LingerState = new LingerOption(true, 0);
       first.Expect(110, "NOWPLAYINGBUTTON");
       first.Expect(102);
       first.Expect(101);
