@@ -185,6 +185,7 @@ namespace MPProntoPro.Tests
     {
       using (Remote remote = Remote.Greeted())
       {
+        int logStart = TestServer.Log.ToString().Length;
         Select(remote, 6);
         remote.Send(Msg(5));
         string albums = remote.Expect(106);
@@ -212,7 +213,8 @@ namespace MPProntoPro.Tests
         remote.Send(Msg(13));
         remote.Send(Msg(11));
         remote.Expect(102);
-        Assert.True(!TestServer.Log.ToString().Contains("unmanaged EXCEPTION"), TestServer.Log.ToString());
+        string log = TestServer.Log.ToString().Substring(logStart);
+        Assert.True(!log.Contains("unmanaged EXCEPTION"), log);
       }
     }
 
