@@ -29,6 +29,8 @@ using System.Web;
 
 using System.Runtime.InteropServices;
 
+using MPProntoProServer;
+
 
 namespace MPProntoProServer
 {
@@ -355,10 +357,7 @@ namespace MPProntoProServer
           }
 
           //convert song (fetched from db) into a MusicTag object
-          tag = new MusicTag();
-          // ToMusicTag replaces the object created on the line above.
-          tag = song.ToMusicTag();
-          return tag;
+          return song.ToMusicTag();
 
         }//MusicTag GetTrackTag(MusicDatabase dbs, string strFile, bool useID3)
 
@@ -462,8 +461,7 @@ namespace MPProntoProServer
            // before ".cda" falls back to track 1.
            try
            {
-             int trackNumber = Convert.ToInt32(strNumber);
-             return trackNumber;
+             return Convert.ToInt32(strNumber);
            }
            catch (Exception)
            {
@@ -622,8 +620,7 @@ namespace MPProntoProServer
 
         foreach (var item in artists)
         {
-          strItem = item;
-          prontolistbox.AddItem(strItem, strItem);
+          prontolistbox.AddItem(item, item);
         }
       }
       else
@@ -652,10 +649,9 @@ namespace MPProntoProServer
       {
         ArrayList genreList = new ArrayList();
         m_database.GetGenres(ref genreList);
-        foreach (string item in from string g in genreList select g)
+        foreach (string item in genreList)
         {
-          strItem = item;
-          prontolistbox.AddItem(strItem, strItem);
+          prontolistbox.AddItem(item, item);
         }        
       }
       else
@@ -675,7 +671,7 @@ namespace MPProntoProServer
 
         public static void GetListOfDirectories(ListBox prontolistbox, string directory)
         {          
-          string sharename, sharepath, temp;
+          string sharename, sharepath, strName;
 
           prontolistbox.Clear(); 
           
@@ -693,12 +689,12 @@ namespace MPProntoProServer
                sharepath = String.Format("sharepath{0}", i);
 
 
-               temp = xmlreader.GetValueAsString("music", sharename, "").ToString();
-               string strPath = xmlreader.GetValueAsString("music", sharepath, "").ToString();
-               if (strPath.Length == 0 || temp.Length == 0)
+               strName = xmlreader.GetValueAsString("music", sharename, "");
+               string strPath = xmlreader.GetValueAsString("music", sharepath, "");
+               if (strPath.Length == 0 || strName.Length == 0)
                  break;
 
-               prontolistbox.AddItem(temp, strPath);
+               prontolistbox.AddItem(strName, strPath);
              }
            }//using (Settings xmlreader = new Settings("MediaPortal.xml"))
 
@@ -961,11 +957,10 @@ public class XMLSerialization
       {
         XmlSerializer xs = new XmlSerializer(typeof(T));
         xs.Serialize(xmlTextWriter, obj);
-        // The stream is read after the writer is disposed; ToArray still works on a closed
-        // MemoryStream.
-        memoryStream = (MemoryStream)xmlTextWriter.BaseStream;
       }
 
+      // The stream is read after the writer is disposed; ToArray still works on a closed
+      // MemoryStream.
       return ByteArrayToString(encoding, memoryStream.ToArray());
     }
     catch
@@ -998,20 +993,17 @@ public class ProntoXMLMessage
 {
   public static string UpdatePlayerStatus(string status)
     {
-      string msg = "<MPPPXML>" +
+      return "<MPPPXML>" +
                     "<id>101</id>" +
                     "<data>" + EncodeSpecialHTMLChars(status) + "</data>" +
                     "</MPPPXML>";
-      return msg;
     }
 
 
 
   public static string UpdateCurrentTrackInfo( string title, string artist, string album, string duration)
   {
-    string message = "";
-
-      message = "<MPPPXML><id>102</id>";
+      string message = "<MPPPXML><id>102</id>";
       message += "<artist>" + EncodeSpecialHTMLChars(artist) + "</artist>";
       message += "<title>" + EncodeSpecialHTMLChars(title) + "</title>";
       message += "<album>" + EncodeSpecialHTMLChars(album) + "</album>";
@@ -1025,12 +1017,11 @@ public class ProntoXMLMessage
 
   public static string UpdateProgessBar(string percentage, string timeindex)
     {
-      string msg = "<MPPPXML>" +
+      return "<MPPPXML>" +
                     "<id>100</id>" +
                     "<code>" + EncodeSpecialHTMLChars(percentage) + "</code>" +
                     "<data>" + EncodeSpecialHTMLChars(timeindex) + "</data>" +
                     "</MPPPXML>";
-      return msg;
     }
 
   public static string UpdateCoverArt(string newcoverartfilename)
@@ -1045,49 +1036,46 @@ public class ProntoXMLMessage
 
   public static string UploadCompleteListBox(int cachepool, int listsize, string MD5checksum)
   {
-    string msg = "<MPPPXML><id>106</id>" +
+    return "<MPPPXML><id>106</id>" +
                   "<cacheid>" + cachepool.ToString() + "</cacheid>" +
                   "<listsize>" + listsize.ToString() + "</listsize>" +
                   "<MD5>" + MD5checksum + "</MD5>" +                  
                   "</MPPPXML>";
-    return msg;
   }
 
 
   public static string UseListBoxFromCache(int cachepool, int listsize, string MD5checksum, int lasttrasferreditem)
   {
-    string msg = "<MPPPXML><id>108</id>" +
+    return "<MPPPXML><id>108</id>" +
                 "<cacheid>" + cachepool.ToString() + "</cacheid>" +
                 "<listsize>" + listsize.ToString() + "</listsize>" +
                 "<MD5>" + MD5checksum + "</MD5>" +
                 "<localsize>" + lasttrasferreditem.ToString() + "</localsize>" +
                 "</MPPPXML>";
-    return msg;
   }
 
 
 
-  public static string SetFunctionButton(int mode)
+  public static string SetFunctionButton(ProntoListBoxMode mode)
     {
       string functionmode;
-      // Any mode outside 0 to 5 falls back to the now playing button.
+      // Any other mode falls back to the now playing button.
       switch (mode)
       {
-        case 0: functionmode = "NOWPLAYINGBUTTON"; break;
-        case 1: functionmode = "DIRECTORYBUTTON"; break;
-        case 2: functionmode = "ALBUMBUTTON"; break;
-        case 3: functionmode = "ARTISTBUTTON"; break;
-        case 4: functionmode = "PLAYLISTBUTTON"; break;
-        case 5: functionmode = "GENREBUTTON"; break;
+        case ProntoListBoxMode.PlayingNow: functionmode = "NOWPLAYINGBUTTON"; break;
+        case ProntoListBoxMode.Directory: functionmode = "DIRECTORYBUTTON"; break;
+        case ProntoListBoxMode.Album: functionmode = "ALBUMBUTTON"; break;
+        case ProntoListBoxMode.Artist: functionmode = "ARTISTBUTTON"; break;
+        case ProntoListBoxMode.Playlist: functionmode = "PLAYLISTBUTTON"; break;
+        case ProntoListBoxMode.Genre: functionmode = "GENREBUTTON"; break;
         default : functionmode = "NOWPLAYINGBUTTON"; break;                        
       }
 
 
-      string msg = "<MPPPXML>" +
+      return "<MPPPXML>" +
                       "<id>110</id>" +
                       "<data>" + functionmode + "</data>" +
                       "</MPPPXML>";
-      return msg;
       
     }//End SetFunctionButton
 

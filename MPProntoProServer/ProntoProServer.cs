@@ -152,7 +152,7 @@ namespace MPProntoProServer
       remoteClient._socket_ = socket;
 	
       Log.Debug("MPProntoPro:[ServerXMLOnClientConnect]: .... Initiating update for function buttons, track info, player status and album art on client");
-      serverXML.SendMsgToOneClient(ProntoXMLMessage.SetFunctionButton((int)remoteClient._listboxmode_), socket);
+      serverXML.SendMsgToOneClient(ProntoXMLMessage.SetFunctionButton(remoteClient._listboxmode_), socket);
       serverXML.SendMsgToOneClient(ProntoXMLMessage.UpdateCurrentTrackInfo(global_CurrentTitle, global_CurrentArtist, global_CurrentAlbum, global_CurrentDuration), socket);
       serverXML.SendMsgToOneClient(ProntoXMLMessage.UpdatePlayerStatus(global_PlayerStatus), socket);
       serverXML.SendMsgToOneClient(ProntoXMLMessage.UpdateCoverArt(global_CurrentCoverArtFileName), socket);
@@ -200,8 +200,7 @@ namespace MPProntoProServer
         MediaPortal.TagReader.MusicTag tag;
 
         // build whole list
-        List<ListBoxItem> lbitems = new List<ListBoxItem>();
-        lbitems = remoteClient.ListBoxGetItemsToTransfer();
+        List<ListBoxItem> lbitems = remoteClient.ListBoxGetItemsToTransfer();
         string Message = "<MPPPXML>";
 
         if (lbitems.Count > 0) {
@@ -407,7 +406,7 @@ namespace MPProntoProServer
           Log.Debug("MPProntoPro:[OnDataReceived]: Received request for Album, Title, Track, Duration update");
           this.serverXML.SendMsgToOneClient(ProntoXMLMessage.UpdateCurrentTrackInfo(global_CurrentTitle, global_CurrentArtist, global_CurrentAlbum, global_CurrentDuration), socket);
           this.serverXML.SendMsgToOneClient(ProntoXMLMessage.UpdatePlayerStatus(global_PlayerStatus), socket);
-          this.serverXML.SendMsgToOneClient(ProntoXMLMessage.SetFunctionButton((int)remoteClient._listboxmode_), socket);
+          this.serverXML.SendMsgToOneClient(ProntoXMLMessage.SetFunctionButton(remoteClient._listboxmode_), socket);
           this.serverXML.SendMsgToOneClient(ProntoXMLMessage.UpdateCoverArt(global_CurrentCoverArtFileName), socket);
           break;
 
@@ -423,7 +422,7 @@ namespace MPProntoProServer
             remoteClient._listboxmode_ = remoteClient.HistoryGetNext();
 
           if (incomingXMLData.Code != 0)
-            serverXML.SendMsgToOneClient(ProntoXMLMessage.SetFunctionButton((int)remoteClient._listboxmode_), socket);
+            serverXML.SendMsgToOneClient(ProntoXMLMessage.SetFunctionButton(remoteClient._listboxmode_), socket);
 
           serverXML.SendMsgToOneClient(remoteClient.ListBoxToPronto(false, remoteClient._listboxmode_), socket);
           break;
@@ -669,23 +668,19 @@ namespace MPProntoProServer
     } //FormatTime
 
     public static string Left(string param, int length) {
-        string result = param.Substring(0, length);
-        return result;
+        return param.Substring(0, length);
     } //Left
 
     public static string Right(string param, int length) {
-        string result = param.Substring(param.Length - length, length);
-        return result;
+        return param.Substring(param.Length - length, length);
     } //Right
 
     public static string Mid(string param, int startIndex, int length) {
-        string result = param.Substring(startIndex, length);
-        return result;
+        return param.Substring(startIndex, length);
     }//Mid
 
     public static string Mid(string param, int startIndex) {
-        string result = param.Substring(startIndex);
-        return result;
+        return param.Substring(startIndex);
     } //Mid
 
     public static string GetCoverArtFilename(string songFilename) {
