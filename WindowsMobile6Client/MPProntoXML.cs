@@ -80,77 +80,77 @@ namespace WindowsMobile6Client
         public int id
         {
             get { return this._id; }
-            set { _id = (int)value; }
+            set { _id = value; }
         }
 
         [System.Xml.Serialization.XmlElement("code")]
         public int code
         {
             get { return this._code; }
-            set { _code = (int)value; }
+            set { _code = value; }
         }
 
         [System.Xml.Serialization.XmlElement("artist")]
         public string artist
         {
             get { return this._artist; }
-            set { _artist = (string)value; }
+            set { _artist = value; }
         }
 
         [System.Xml.Serialization.XmlElement("album")]
         public string album
         {
             get { return this._album; }
-            set { _album = (string)value; }
+            set { _album = value; }
         }
 
         [System.Xml.Serialization.XmlElement("data")]
         public string data
         {
             get { return this._data; }
-            set { _data = (string)value; }
+            set { _data = value; }
         }
 
         [System.Xml.Serialization.XmlElement("title")]
         public string title
         {
             get { return this._title; }
-            set { _title = (string)value; }
+            set { _title = value; }
         }
 
         [System.Xml.Serialization.XmlElement("duration")]
         public string duration
         {
             get { return this._duration; }
-            set { _duration = (string)value; }
+            set { _duration = value; }
         }
 
         [System.Xml.Serialization.XmlElement("listsize")]
         public int listsize
         {
             get { return this._listsize; }
-            set { _listsize = (int)value; }
+            set { _listsize = value; }
         }
 
         [System.Xml.Serialization.XmlElement("MD5")]
         public string MD5
         {
             get { return this._MD5; }
-            set { _MD5 = (string)value; }
+            set { _MD5 = value; }
         }
 
         [System.Xml.Serialization.XmlElement("cacheid")]
         public int cacheid
         {
             get { return this._cacheid; }
-            set { _cacheid = (int)value; }
+            set { _cacheid = value; }
         }
 
         [System.Xml.Serialization.XmlElement("localsize")]
         public int localsize
         {
             get { return this._localsize; }
-            set { _localsize = (int)value; }
+            set { _localsize = value; }
         }
     }
 }

@@ -983,7 +983,7 @@ namespace WindowsMobile6Client
          ResetLCDTimeOutTimer();
           // The index is sent as is, so it must match the position of the entry in the list the
           // server last sent.
-          if(LISTBOX.SelectedIndex>=0) { _pronto.XMLSendPlayFile((int)(LISTBOX.SelectedIndex)); } 
+          if(LISTBOX.SelectedIndex>=0) { _pronto.XMLSendPlayFile(LISTBOX.SelectedIndex); } 
        }
 
         private void LISTBOX_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -992,7 +992,7 @@ namespace WindowsMobile6Client
           // Changing the selection starts playback at once, the same as pressing Select; setting
           // SelectedIndex from code also raises this event, and a cleared selection (-1) sends
           // nothing.
-          if(LISTBOX.SelectedIndex>=0) { _pronto.XMLSendPlayFile((int)(LISTBOX.SelectedIndex)); } 
+          if(LISTBOX.SelectedIndex>=0) { _pronto.XMLSendPlayFile(LISTBOX.SelectedIndex); } 
         }
 
         private void ALBUMART_Click(object sender, System.EventArgs e)

@@ -700,7 +700,6 @@ namespace WindowsMobile6Client
         /// </summary>
         public void GetCoverArt()
         {
-            string xmlData = "";
             byte[] bytes = new byte[1024];
             int bytesRec = 1;
 
@@ -742,7 +741,6 @@ namespace WindowsMobile6Client
                     {
                         bytesRec = senderSocket.Receive(bytes);
                         MyMemoryStream.Write(bytes, 0, bytesRec);
-                        xmlData = xmlData + Encoding.UTF8.GetString(bytes, 0, bytesRec);
                     }
                     catch
                     {

@@ -15,12 +15,12 @@ namespace WindowsMobile6Client
 
         public static string GetMessageType(string xmlMessage)
         {
-            XmlDocument hiscoreDocument = new XmlDocument();
+            XmlDocument xmlDocument = new XmlDocument();
             // A null resolver stops the document from loading external entities or DTDs while it
             // reads the message.
-            hiscoreDocument.XmlResolver = null;
-            hiscoreDocument.LoadXml(xmlMessage);
-            XmlElement root = hiscoreDocument.DocumentElement;
+            xmlDocument.XmlResolver = null;
+            xmlDocument.LoadXml(xmlMessage);
+            XmlElement root = xmlDocument.DocumentElement;
             return root.Name;
         }
 
